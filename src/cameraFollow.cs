@@ -27,9 +27,9 @@ public class cameraFollow : MonoBehaviour {
         float xDif = myTransform.position.x - player.position.x;
         //Valor de x que ela devera estar
         float xTarget = myTransform.position.x;
-        // The camera only follows while the Nanny is closer than LimitDistanceX. Beyond that it
+        // The camera only follows once the Nanny is farther than LimitDistanceX. Closer than that it
         // holds still.
-        if(Mathf.Abs(xDif) < LimitDistanceX)
+        if(Mathf.Abs(xDif) > LimitDistanceX)
         {
             xTarget = Mathf.Lerp(myTransform.position.x, player.position.x, Time.deltaTime * smoothnessStrength);
         }

@@ -260,7 +260,7 @@ public class soundManager : MonoBehaviour {
                         newSFXObj = totSFX - 1;
                     }
 
-                    if(name == "title WET")
+                    if(name == "Title WET")
                     {
                         interruptableTitle = newSFXObj;
                     }
