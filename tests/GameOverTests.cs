@@ -36,10 +36,7 @@ public class GameOverTests
     public void FullStressEndsTheRoundSendsTheScoreAndShowsTheTopTen()
     {
         Quiet(true, Table(900, 800, 700, 600, 500, 400, 300, 200, 100, 50));
-        for (int i = 0; i < 5; i++)
-        {
-            Kid("Miudito (" + i + ")", 1);
-        }
+        OnTop(5);
         string over = Step("wait 4");
         Assert.Contains("sound nannyDie\nsound gameOver", over);
         Assert.Equal("die", Find<Animator>("Nanny").currentState);

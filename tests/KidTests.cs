@@ -97,10 +97,7 @@ public class KidTests
     public void FourKillsAtOnceSlowTimeAndHitAHomeRun()
     {
         Quiet();
-        for (int i = 0; i < 4; i++)
-        {
-            Kid("Miudito (" + i + ")", 1);
-        }
+        OnTop(4);
         Field(Nanny, "specialCounter", 101);
         Key("Space");
         Assert.Equal(0, Time.timeScale);
@@ -115,10 +112,9 @@ public class KidTests
     {
         Quiet();
         Field(Nanny, "specialCounter", 300);
-        for (int i = 0; i < 4; i += 2)
+        for (int i = 0; i < 2; i++)
         {
-            Kid("Miudito (" + i + ")", 1);
-            Kid("Miudito (" + (i + 1) + ")", 1);
+            OnTop(2);
             Key("Space", 0.6f);
         }
         Assert.Equal(4, Nanny.getScore() / 10);
@@ -140,10 +136,7 @@ public class KidTests
     public void FiveKidsOnTopPileUpUntilElevenAlternatingPresses()
     {
         Quiet();
-        for (int i = 0; i < 5; i++)
-        {
-            Kid("Miudito (" + i + ")", 1);
-        }
+        OnTop(5);
         Step("wait 0.5");
         Assert.Equal("pileup", Find<Animator>("Nanny").currentState);
         Assert.Equal(0.15f, Find<Image>("stressBar").fillAmount, 1);
@@ -157,10 +150,7 @@ public class KidTests
     public void MashingTheSameButtonOrSlowlyDoesNotBreakFree()
     {
         Quiet();
-        for (int i = 0; i < 5; i++)
-        {
-            Kid("Miudito (" + i + ")", 1);
-        }
+        OnTop(5);
         Step("wait 0.2");
         Assert.DoesNotContain("KidsYay", Step(string.Concat(System.Linq.Enumerable.Repeat("press LeftControl\nwait 0.05\nrelease LeftControl\n", 11)) + "wait 0.3"));
         Assert.DoesNotContain("KidsYay", Mash(11, 0.35f));

@@ -70,6 +70,15 @@ static class Play
         return kid;
     }
 
+    /// <summary>Brings the next pooled basic kids out beside the Nanny, where they cling at once.</summary>
+    public static void OnTop(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Kid(Find("basicKids").transform.GetChild(0).name, 1);
+        }
+    }
+
     public static object Field(object target, string name) => Member(target, name).GetValue(target);
     public static void Field(object target, string name, object value) => Member(target, name).SetValue(target, value);
 
