@@ -12,8 +12,11 @@ public class AttackTests
         Quiet();
         MiudoModel kid = Kid("Miudito (0)", 1).GetComponent<MiudoModel>();
         Step("wait 0.1");
-        Assert.Contains("sound hit", Key("LeftControl", 0.3f));
+        Assert.Contains("sound hit", Key("LeftControl"));
         Assert.Equal(2f, Field(kid, "hp"));
+        Assert.Equal("levaporrada", kid.GetComponent<Animator>().currentState);
+        Assert.True((float)Field(kid, "miniStun") > 0);
+        Step("wait 0.2");
         string heavy = Step("press LeftAlt\nwait 0.5\nrelease LeftAlt\nwait 0.3");
         Assert.Contains("sound NannyCharging01\nsound NannyChargingLoop\nsound chargedHit\nsound kidsFly", heavy);
         Assert.Equal(30, Nanny.getSpecial());

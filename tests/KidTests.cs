@@ -68,9 +68,13 @@ public class KidTests
         }
         Step("wait 0.1");
         Assert.True(balls[1].activeSelf);
-        Key("LeftControl");
+        Key("LeftControl", 0.3f);
         Assert.False(balls[0].activeSelf);
         Assert.False(balls[1].activeSelf);
+
+        Field(Nanny, "specialCounter", 101);
+        Key("Space");
+        Assert.Equal(15, Nanny.getScore());
     }
 
     [Fact]
