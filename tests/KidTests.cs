@@ -87,7 +87,7 @@ public class KidTests
         Animator anim = kid.GetComponent<Animator>();
         Assert.Equal("sleep", anim.currentState);
         Assert.Contains(GameObject.FindGameObjectsWithTag("cama"), bed =>
-            bed.GetComponent<SpriteRenderer>().isVisible && bed.GetComponent<SpriteRenderer>().bounds.Intersects(new Bounds(kid.transform.position, Vector3.zero)));
+            bed.GetComponent<SpriteRenderer>().isVisible && bed.GetComponent<SpriteRenderer>().bounds.Intersects(new Bounds(kid.transform.position, default)));
         Step("wait 0.8");
         Assert.Equal("blink", anim.currentState);
         Step("wait 1");

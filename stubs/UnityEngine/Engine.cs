@@ -11,7 +11,7 @@ namespace UnityEngine
         public static float time, deltaTime, fixedDeltaTime = 0.02f, realtimeSinceStartup, timeScale = 1;
     }
 
-    public enum KeyCode { Return, Escape, Space, LeftArrow, RightArrow, LeftControl, LeftAlt, LeftShift }
+    public enum KeyCode { Return, Space, LeftArrow, RightArrow, LeftControl, LeftAlt, LeftShift }
 
     /// <summary>Keys queued by the player take effect at the start of the next frame; a key that
     /// changed in this frame changes again only in a later one.</summary>
