@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using GameJolt.API;
 using UnityEngine;
 using Xunit;
@@ -28,15 +27,7 @@ static class Play
     }
 
     /// <summary>Runs the commands and answers what they printed.</summary>
-    public static string Step(string commands)
-    {
-        int from = Out.GetStringBuilder().Length;
-        foreach (string line in commands.Split('\n'))
-        {
-            Program.Execute(line);
-        }
-        return Out.ToString().Substring(from);
-    }
+    public static string Step(string commands) => Printed(() => Array.ForEach(commands.Split('\n'), Program.Execute));
 
     public static string Key(string key, float after = 0.1f) => Step($"press {key}\nwait 0.1\nrelease {key}\nwait {after}");
 
@@ -79,31 +70,16 @@ static class Play
         }
     }
 
-    public static object Field(object target, string name) => Member(target, name).GetValue(target);
-    public static void Field(object target, string name, object value) => Member(target, name).SetValue(target, value);
-
-    static FieldInfo Member(object target, string name)
-    {
-        for (Type type = target.GetType(); ; type = type.BaseType)
-        {
-            FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                return field;
-            }
-        }
-    }
+    public static object Field(object target, string name) => Scenes.Field(target, name).GetValue(target);
+    public static void Field(object target, string name, object value) => Scenes.Field(target, name).SetValue(target, value);
 
     public static int Count(string text, string line) => text.Split('\n').Count(l => l.Trim() == line);
-}
 
-static class Printing
-{
     /// <summary>What the action printed.</summary>
-    public static string Printed(System.Action action)
+    public static string Printed(Action action)
     {
-        int from = Play.Out.GetStringBuilder().Length;
+        int from = Out.GetStringBuilder().Length;
         action();
-        return Play.Out.ToString().Substring(from);
+        return Out.ToString().Substring(from);
     }
 }

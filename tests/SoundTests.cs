@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Play;
-using static Printing;
 
 public class SoundTests
 {
