@@ -125,12 +125,12 @@ namespace UnityEngine
             }
             StartPending();
             Each("Update");
-            foreach (MonoBehaviour behaviour in GameObject.all.SelectMany(o => o.Behaviours).ToList())
+            foreach (MonoBehaviour behaviour in GameObject.all.SelectMany(o => o.Components<MonoBehaviour>()).ToList())
             {
                 behaviour.ResumeCoroutines();
                 behaviour.RunInvokes();
             }
-            foreach (Animator animator in GameObject.all.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Animator>()).Where(a => a != null && a.enabled).ToList())
+            foreach (Animator animator in Active<Animator>())
             {
                 animator.Step(Time.deltaTime);
             }
@@ -141,14 +141,15 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Active() => GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.Behaviours).ToList();
+        /// <summary>The enabled components of type T on active objects, as they stand now.</summary>
+        static List<T> Active<T>() where T : Behaviour => GameObject.all.Where(o => o.activeInHierarchy).SelectMany(o => o.Components<T>()).Where(c => c.enabled).ToList();
 
         static bool Live(Behaviour behaviour) => behaviour.enabled && behaviour.gameObject.activeInHierarchy;
 
         /// <summary>OnEnable where not yet called since the object became active, then Start once.</summary>
         static void StartPending()
         {
-            foreach (MonoBehaviour behaviour in Active().Where(Live))
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>().Where(Live))
             {
                 behaviour.Enable();
                 if (!behaviour.started)
@@ -161,7 +162,7 @@ namespace UnityEngine
 
         static void Each(string message)
         {
-            foreach (MonoBehaviour behaviour in Active())
+            foreach (MonoBehaviour behaviour in Active<MonoBehaviour>())
             {
                 if (behaviour.started && Live(behaviour))
                 {
@@ -173,7 +174,7 @@ namespace UnityEngine
         /// <summary>Every enabled box is a trigger: a pair that newly overlaps enters on both sides.</summary>
         static void Triggers()
         {
-            List<BoxCollider2D> boxes = GameObject.all.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<BoxCollider2D>()).Where(b => b != null && b.enabled).ToList();
+            List<BoxCollider2D> boxes = Active<BoxCollider2D>();
             HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < boxes.Count; i++)
             {
