@@ -93,7 +93,7 @@ public static class Program
         }
         if (image != null)
         {
-            line += " fill=" + Number(image.fillAmount);
+            line += " fill=" + Number(image.fillAmount) + (image.sprite != null ? " sprite=\"" + image.sprite.name + "\"" : "");
         }
         if (group != null)
         {

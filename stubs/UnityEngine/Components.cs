@@ -193,7 +193,9 @@ namespace UnityEngine.UI
 
     public class Image : Behaviour
     {
-        public float fillAmount = 1;
+        float fill = 1;
+        /// <summary>Kept within 0..1, as in the engine.</summary>
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp(value, 0, 1); }
         public Sprite sprite;
     }
 
