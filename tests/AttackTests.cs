@@ -4,8 +4,6 @@ using static Play;
 
 public class AttackTests
 {
-    static nannyController Nanny => Find<nannyController>("Nanny");
-
     [Fact]
     public void LightChargedHeavyAndSpecialAttacks()
     {
@@ -33,8 +31,6 @@ public class AttackTests
 
 public class AttackRuleTests
 {
-    static nannyController Nanny => Find<nannyController>("Nanny");
-
     [Fact]
     public void ShortChargeIsAPlainHitAndSpecialNeedsOverAHundred()
     {

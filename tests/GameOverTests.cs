@@ -7,8 +7,6 @@ using static Play;
 
 public class GameOverTests
 {
-    static nannyController Nanny => Find<nannyController>("Nanny");
-
     static string[] Table(params int[] scores) => scores.Select((s, i) => "score player" + i + " " + s).Append(Account).ToArray();
 
     static Text Cell(int row, string column) => Find(row.ToString()).transform.FindChild(column).GetComponent<Text>();

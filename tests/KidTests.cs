@@ -6,7 +6,6 @@ using static Play;
 
 public class KidTests
 {
-    static nannyController Nanny => Find<nannyController>("Nanny");
     static Transform Attached => Find("attachedKids").transform;
 
     [Fact]

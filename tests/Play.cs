@@ -50,6 +50,7 @@ static class Play
 
     public static GameObject Find(string name) => Program.Find(name);
     public static T Find<T>(string name) where T : Component => Find(name).GetComponent<T>();
+    public static nannyController Nanny => Find<nannyController>("Nanny");
 
     /// <summary>Brings a pooled kid out at x on the ground, as the spawner does.</summary>
     public static GameObject Kid(string name, float x)
