@@ -218,10 +218,10 @@ public class MiudoModel : MonoBehaviour {
         }
         
         // Beds that are not visible are dropped and another is drawn at random; with no visible
-        // bed, beds runs out and beds[index] throws.
+        // bed, the last bed left is taken.
         index = Random.Range(0, beds.Count);
 
-        while (!beds[index].GetComponent<SpriteRenderer>().isVisible)
+        while (beds.Count > 1 && !beds[index].GetComponent<SpriteRenderer>().isVisible)
         {
             beds.RemoveAt(index);
             index = Random.Range(0, beds.Count);

@@ -114,9 +114,9 @@ public class levelManager : MonoBehaviour {
 		bool showThroughScores = false;
 		bool liesIn = false;
 
-		// Assumes the response holds at least ten scores and that children named 1 to 10 exist;
-		// fewer entries throw on allScores[i].
-		for (int i = 0; i < 10; i++) {
+		// Assumes children named 1 to 10 exist; with fewer than ten scores the rows past them are
+		// left as they are.
+		for (int i = 0; i < 10 && i < allScores.Length; i++) {
 			Debug.Log (i + " " + scoreHolder.name);
 			Transform thisScoreholder = scoreHolder.FindChild (""+(i+1));
 			Text posTxt = thisScoreholder.FindChild ("position").GetComponent<Text> ();
@@ -147,7 +147,7 @@ public class levelManager : MonoBehaviour {
 				scoreTxt.color = Color.white;
 			}
 		}
-		Debug.Log (ourSuccess + " " + allScores [9].Value + " " + myScore + " " + liesIn);
+		Debug.Log (ourSuccess + " " + allScores.Length + " " + myScore + " " + liesIn);
 		// When we are not in the top ten, row 10 is overwritten with our own score, keeping the
 		// yellow set above.
 		if (!liesIn && ourSuccess) {

@@ -47,7 +47,7 @@ public class soundManager : MonoBehaviour {
     /// <summary>
     /// -1 means no charge sound is left to stop.
     /// </summary>
-    int interruptableCharge = 0;
+    int interruptableCharge = -1;
 
     /// <summary>
     /// True means the sound may play; limitSound re-arms these.
@@ -175,8 +175,6 @@ public class soundManager : MonoBehaviour {
         {
             currSFXObj = 0;
         }
-
-        audioSFX.Stop();
 
         bool okSound = false;
 

@@ -63,5 +63,10 @@ public class GameOverTests
             Assert.Equal(signedIn ? "10" : "5", Cell(3, "score").text);
             Assert.Equal(Enumerable.Range(1, 10).Select(row => signedIn && row == 3 ? Color.yellow : Color.white), Enumerable.Range(1, 10).Select(row => Cell(row, "name").color));
         }
+        Quiet(true, Table(900));
+        Field(Nanny, "stressLevel", 1000f);
+        Step("wait 6");
+        Assert.Equal(1, Find<CanvasGroup>("highscores").alpha);
+        Assert.Equal(("2.", "0", Color.yellow, ""), (Cell(2, "position").text, Cell(2, "score").text, Cell(2, "name").color, Cell(3, "position").text));
     }
 }

@@ -94,6 +94,14 @@ public class KidTests
         Assert.Equal(Find("basicKids").transform, kid.transform.parent);
         Assert.Equal((10, 25), (Nanny.getScore(), Nanny.getSpecial()));
         Assert.Contains("kidCounter 0,0 text=\"00001\"", Step("show"));
+
+        foreach (GameObject bed in GameObject.FindGameObjectsWithTag("cama"))
+        {
+            bed.transform.position += new Vector3(100, 0);
+        }
+        kid = Kid("Miudito (1)", 1);
+        Step("wait 0.1\npress LeftAlt\nwait 0.5\nrelease LeftAlt\nwait 0.2");
+        Assert.True(((Vector2)Field(kid.GetComponent<MiudoModel>(), "deathTarget")).x > 90);
     }
 
     [Fact]

@@ -18,6 +18,7 @@ public class SoundTests
             Sounds.PlaySFX("hit");
         }
         Assert.Equal("", Printed(() => Sounds.PlaySFX("no such sound")));
+        Assert.True(Source(0).isPlaying);
         Sounds.PlaySFX("coinsss");
         Assert.Equal("coinsss", Source(0).clip.name);
         Assert.StartsWith("hit", Source(7).clip.name);
