@@ -81,7 +81,8 @@ public class KidTests
     {
         Quiet();
         GameObject kid = Kid("Miudito (0)", 1);
-        Assert.Contains("sound kidsFly", Step("wait 0.1\npress LeftAlt\nwait 0.5\nrelease LeftAlt\nwait 0.2"));
+        const string chargedHeavy = "wait 0.1\npress LeftAlt\nwait 0.5\nrelease LeftAlt\nwait 0.2";
+        Assert.Contains("sound kidsFly", Step(chargedHeavy));
         Step("wait 1.8");
         Animator anim = kid.GetComponent<Animator>();
         Assert.Equal("sleep", anim.currentState);
@@ -100,7 +101,7 @@ public class KidTests
             bed.transform.position += new Vector3(100, 0);
         }
         kid = Kid("Miudito (1)", 1);
-        Step("wait 0.1\npress LeftAlt\nwait 0.5\nrelease LeftAlt\nwait 0.2");
+        Step(chargedHeavy);
         Assert.True(((Vector2)Field(kid.GetComponent<MiudoModel>(), "deathTarget")).x > 90);
     }
 
