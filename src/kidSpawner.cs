@@ -11,7 +11,7 @@ public class kidSpawner : MonoBehaviour {
     //transform
     Transform myTransform;
     //Array para pegar os pontos de spawn e spawna-los aleatoriamente entre eles
-    Transform[] kidSpawners;
+    Transform[] spawnPoints;
     //pooled kid para reaproveitar miúdos
     Transform kidPool;
     [SerializeField]
@@ -33,10 +33,10 @@ public class kidSpawner : MonoBehaviour {
         
         StartCoroutine("raiseSpawnSpeed");
 
-        kidSpawners = new Transform[childcount];
+        spawnPoints = new Transform[childcount];
         for (int i = 0; i < childcount; ++i)
         {
-            kidSpawners[i] = myTransform.GetChild(i);
+            spawnPoints[i] = myTransform.GetChild(i);
         }
     }
     void FixedUpdate()
@@ -99,20 +99,20 @@ public class kidSpawner : MonoBehaviour {
         {
             type = 1;
         }
-        int pos = Random.Range(0, kidSpawners.Length);
+        int pos = Random.Range(0, spawnPoints.Length);
         // Pool child 0 holds basic kids and child 1 holds spitters. When the first pooled kid is
         // missing or still active, this spawn is skipped.
-        Transform newKid = kidPool.GetChild(type);
-        if (newKid.childCount > 0)
+        Transform typePool = kidPool.GetChild(type);
+        if (typePool.childCount > 0)
         {
-            Transform fda = newKid.GetChild(0);
-            if (!fda.gameObject.activeSelf)
+            Transform pooledKid = typePool.GetChild(0);
+            if (!pooledKid.gameObject.activeSelf)
             {
                 // Reparented before activation, so the kid's OnEnable runs while it is already in
                 // play.
-                fda.parent = kidsOnPlay;
-                fda.position = kidSpawners[pos].position;
-                fda.gameObject.SetActive(true);
+                pooledKid.parent = kidsOnPlay;
+                pooledKid.position = spawnPoints[pos].position;
+                pooledKid.gameObject.SetActive(true);
             }
         }
     }
