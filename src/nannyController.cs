@@ -58,7 +58,7 @@ public class nannyController : MonoBehaviour {
 	private float enemyComboCounter = 0, lastEnemyComboTimer=0;
 	private float keyMashCounter=0;
 	private float startChargeAttack = 0;
-	private float lastKeyMashTimer = 0, thisTime=0.5f;
+	private float lastKeyMashTimer = 0, heavyAttackLength=0.5f;
 	private int kidsAsleep=0;
 
 	private bool homerunChecking=false, chargeSuccess=false;
@@ -173,9 +173,9 @@ public class nannyController : MonoBehaviour {
 						}
 					}
 					if (startChargeAttack != 0) {
-						// thisTime starts at 0.5 s and is later set to the heavy attack's clip
-						// length.
-						if((Time.time-startChargeAttack >=thisTime) && readyingCharge)
+						// heavyAttackLength is 0.5 s until the first heavy attack sets it to that
+						// clip's length.
+						if((Time.time-startChargeAttack >=heavyAttackLength) && readyingCharge)
 						{
 							isCharged();
 						}
@@ -207,9 +207,8 @@ public class nannyController : MonoBehaviour {
 		if (specialCounter >= maxSpecial * 3) {
 			specialBarFill = 1;
 		}else{
-			// Shows progress within the current bar: 250 fills half of the third bar; divides by
-			// 100, so it matches maxSpecial only at 100.
-			specialBarFill = (float) (specialCounter%maxSpecial) / 100;
+			// Shows progress within the current bar: 250 fills half of the third bar.
+			specialBarFill = (float) (specialCounter%maxSpecial) / maxSpecial;
 		}
 		specialBar.fillAmount = specialBarFill;
 		if (specialCounter > maxSpecial) {
@@ -227,11 +226,11 @@ public class nannyController : MonoBehaviour {
 		} else {
 			Zs [2].sprite = zFills [0];
 		}
-		stressBar.fillAmount = stressLevel / (float)maxStress;
-		scoreText.text = returnNr (6, scoreCounter);
-		kidCounter.text = returnNr (5, kidsAsleep);
+		stressBar.fillAmount = stressLevel / maxStress;
+		scoreText.text = zeroPadded (6, scoreCounter);
+		kidCounter.text = zeroPadded (5, kidsAsleep);
 	}	
-	private string returnNr(int digits, int val){
+	private string zeroPadded(int digits, int val){
 		string returnValue = string.Empty;
 		for (int i = 0; i < digits; i++) {
 			returnValue += "0";
@@ -240,7 +239,7 @@ public class nannyController : MonoBehaviour {
 		// is 0. Example: 6 digits, 42 drops 2 zeros and gives 000042.
 		if (scoreCounter > 0) {
 			returnValue = returnValue.Substring (Mathf.CeilToInt(Mathf.Log10(val+1)));
-			returnValue = returnValue + string.Empty + val;
+			returnValue = returnValue + val;
 		}
 		return returnValue;
 	}
@@ -281,19 +280,17 @@ public class nannyController : MonoBehaviour {
 		anim.Play ("simpleAttack", -1, 0);
 		currentAttack = "simple";
 		yield return null;
-		float thisCD = anim.GetCurrentAnimatorStateInfo (0).length * 0.7f;
-		cooldown = thisCD;
+		cooldown = anim.GetCurrentAnimatorStateInfo (0).length * 0.7f;
 	}
 
 	private IEnumerator heavyAttack(){
 		sm.interruptCharge ();
 		anim.Play ("heavyAttack", -1, 0);
 		yield return null;
-		thisTime = anim.GetCurrentAnimatorStateInfo (0).length;
-		float thisCD = thisTime * 0.7f;
+		heavyAttackLength = anim.GetCurrentAnimatorStateInfo (0).length;
 		// A charge succeeds if held at least 67% of the heavy clip's length, measured from the
 		// press.
-		chargeSuccessTimer = thisTime * 0.67f;
+		chargeSuccessTimer = heavyAttackLength * 0.67f;
 		if ((Time.time - startChargeAttack) < chargeSuccessTimer) {
 			chargeSuccess = false;
 		} else {
@@ -304,7 +301,7 @@ public class nannyController : MonoBehaviour {
 			sm.PlaySFX ("chargedHit");
 		}
 		startChargeAttack = 0;
-		cooldown = thisCD;
+		cooldown = heavyAttackLength * 0.7f;
 	}
 	public void laugh(){
 		sm.PlaySFX ("laugh");
@@ -316,8 +313,7 @@ public class nannyController : MonoBehaviour {
 		sm.PlaySFX ("NannySleepyTime");
 		specialCounter -= maxSpecial;
 		yield return null;
-		float thisCD = anim.GetCurrentAnimatorStateInfo (0).length * 0.8f;
-		cooldown = thisCD;
+		cooldown = anim.GetCurrentAnimatorStateInfo (0).length * 0.8f;
 	}
 
 	private IEnumerator slowMoAnim(){
@@ -370,9 +366,8 @@ public class nannyController : MonoBehaviour {
 		}
 		homerunChecking = false;
 		if (enemyComboCounter > 3) {
-			int i = 0;
 			enemyComboCounter = lastHitGOs.Count;
-			for(i = 0; i < lastHitGOs.Count;i++){
+			for(int i = 0; i < lastHitGOs.Count;i++){
 				dataToSend [2] = 1f;
 				lastHitGOs [i].SendMessage ("getHit", dataToSend);
 			}
@@ -414,15 +409,15 @@ public class nannyController : MonoBehaviour {
 				dataToSend[1]=4f;
 			}
 			dataToSend [2] = 0f;
-			bool killbrain=false;
-			// The enemy type is the first space-separated word of the object name.
-			string capsule = other.name.Split(' ')[0];
-			if(capsule=="Miudito"){
-				killbrain = other.gameObject.GetComponent<MiudoBasicoModel>().willDie(dataToSend[1]);
-			}else if(capsule=="SpitterKid"){
-				killbrain = other.gameObject.GetComponent<MiudoSpitterModel>().willDie(dataToSend[1]);
+			bool willKill=false;
+			// The kid type is the first space-separated word of the object name.
+			string kidType = other.name.Split(' ')[0];
+			if(kidType=="Miudito"){
+				willKill = other.gameObject.GetComponent<MiudoBasicoModel>().willDie(dataToSend[1]);
+			}else if(kidType=="SpitterKid"){
+				willKill = other.gameObject.GetComponent<MiudoSpitterModel>().willDie(dataToSend[1]);
 			}
-			if(killbrain){
+			if(willKill){
 
 				kidsAsleep++;
 				// Kills more than 0.3 s apart start a new combo list.
@@ -438,9 +433,9 @@ public class nannyController : MonoBehaviour {
 					homerunChecking = true;
 					StartCoroutine("homerunChecker");
 				}
-				if(capsule=="Miudito"){
+				if(kidType=="Miudito"){
 					scoreCounter+=10;
-				}else if(capsule=="SpitterKid"){
+				}else if(kidType=="SpitterKid"){
 					scoreCounter+=15;
 				}
 				specialCounter+= killSpecialAmount;
