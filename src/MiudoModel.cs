@@ -280,16 +280,16 @@ public class MiudoModel : MonoBehaviour {
     //Função que faz a queda movimentando
     protected void moveToBed()
     {
-        //Deltatime
-        float deltaTime = Time.time - flightStarted;
+        //Tempo desde o início do voo
+        float flightTime = Time.time - flightStarted;
         //Diferença de y e seta o seu sort para camêra congelada, pois ele deve ficar a frente das camas
-        if (myTransform.position.y > deathTarget.y || deltaTime < flyTempo/2)
+        if (myTransform.position.y > deathTarget.y || flightTime < flyTempo/2)
         {
             if (!homerun)
             {
                 //Float de delta que controla que a velocidade do miúdo suba ou desça conforme o tempo
                 float moveY = myTransform.position.y + ySpeed * Time.deltaTime;
-                if (deltaTime > flyTempo * .4f && deltaTime < flyTempo * .6f)
+                if (flightTime > flyTempo * .4f && flightTime < flyTempo * .6f)
                 {
 
                     // Between 40% and 60% of flyTempo the speed is damped each frame to flatten
@@ -311,12 +311,12 @@ public class MiudoModel : MonoBehaviour {
                 }
 
                 //Scala press queda
-                if (deltaTime < flyTempo * .3f)
+                if (flightTime < flyTempo * .3f)
                 {
                     // The kid grows during the first 30% of flight, e.g. scale 1.2 at 0.2 s.
-                    myTransform.localScale = new Vector3(Mathf.Sign(myTransform.localScale.x) * (1 + deltaTime), 1 + deltaTime, 1);
+                    myTransform.localScale = new Vector3(Mathf.Sign(myTransform.localScale.x) * (1 + flightTime), 1 + flightTime, 1);
                 }
-                else if (deltaTime > flyTempo * .5f || deltaTime < flyTempo)
+                else if (flightTime > flyTempo * .5f || flightTime < flyTempo)
                 {
                     if (yDif != 0)
                     {
@@ -331,7 +331,7 @@ public class MiudoModel : MonoBehaviour {
                 myTransform.Rotate(new Vector3(0, 0, rotateOnDeath));
 
                 // Horizontal position is a lerp that reaches the bed's x once flyTempo has passed.
-                float moveX = Mathf.Lerp(onHitPos.x, deathTarget.x, deltaTime / flyTempo);
+                float moveX = Mathf.Lerp(onHitPos.x, deathTarget.x, flightTime / flyTempo);
                 myTransform.position = new Vector2(moveX, moveY);
             }
             else
@@ -351,9 +351,9 @@ public class MiudoModel : MonoBehaviour {
                     ySpeed = 0;
                 }
 
-                if (deltaTime < flyTempo * .5f)
+                if (flightTime < flyTempo * .5f)
                 {
-                    myTransform.localScale = new Vector3(Mathf.Sign(myTransform.localScale.x) * (1 + deltaTime), 1 + deltaTime, 1);
+                    myTransform.localScale = new Vector3(Mathf.Sign(myTransform.localScale.x) * (1 + flightTime), 1 + flightTime, 1);
                 }
                 else
                 {   
@@ -375,7 +375,7 @@ public class MiudoModel : MonoBehaviour {
                 //Off-Shot frenesi
                 myTransform.Rotate(new Vector3(0, 0, rotateOnDeath));
 
-                float moveX = Mathf.Lerp(onHitPos.x, deathTarget.x, deltaTime / flyTempo);
+                float moveX = Mathf.Lerp(onHitPos.x, deathTarget.x, flightTime / flyTempo);
                 myTransform.position = new Vector2(moveX, moveY);
             }
         }
