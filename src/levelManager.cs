@@ -99,20 +99,20 @@ public class levelManager : MonoBehaviour {
 		sprRend.sortingOrder = 5;
 		nanny.transform.GetComponent<Animator> ().Play ("die", -1, 0);
 		string scoreName = myScore + " Sleepypoints";
-		int limit = 0;
+		int table = 0;
 		string extraData = string.Empty;
 
-		Scores.Add(myScore, scoreName, limit, extraData, delegate(bool success) {
+		Scores.Add(myScore, scoreName, table, extraData, delegate(bool success) {
 			Debug.Log(string.Format("Score Add {0}.", success ? "Successful" : "Failed"));
 			ourSuccess = success;
 			// The top ten is requested only after the add callback, so our own score can appear in
 			// it; it is fetched even when the add failed.
-			Scores.Get(scoresReady, 0, 10, false);
+			Scores.Get(scoresReady, table, 10, false);
 		});
 	}
 	private void scoresReady(Score[] allScores){
-		bool showThroughScores = false;
-		bool liesIn = false;
+		bool rowHighlighted = false;
+		bool inTopTen = false;
 
 		// Assumes children named 1 to 10 exist; with fewer than ten scores the rows past them are
 		// left as they are.
@@ -123,15 +123,15 @@ public class levelManager : MonoBehaviour {
 			Text nameTxt = thisScoreholder.FindChild ("name").GetComponent<Text> ();
 			Text scoreTxt = thisScoreholder.FindChild ("score").GetComponent<Text> ();
 			posTxt.text = (i + 1) + ".";
-			nameTxt.text = returnStr(allScores [i].PlayerName);
+			nameTxt.text = dottedName(allScores [i].PlayerName);
 			scoreTxt.text = "" + allScores [i].Value;
 			if (ourSuccess) {
 				// Highlights the first row matching our score and user name; when no earlier row
 				// was highlighted, row 10 is highlighted anyway so it can show our own score.
-				if ((!showThroughScores && myScore == allScores [i].Value) && (Manager.Instance.CurrentUser.Name == allScores [i].PlayerName) || (!showThroughScores) && i == 9) {
-					showThroughScores = true;
+				if ((!rowHighlighted && myScore == allScores [i].Value) && (Manager.Instance.CurrentUser.Name == allScores [i].PlayerName) || (!rowHighlighted) && i == 9) {
+					rowHighlighted = true;
 					if (myScore == allScores [i].Value && Manager.Instance.CurrentUser.Name == allScores [i].PlayerName) {
-						liesIn = true;
+						inTopTen = true;
 					}
 					posTxt.color = Color.yellow;
 					nameTxt.color = Color.yellow;
@@ -147,22 +147,22 @@ public class levelManager : MonoBehaviour {
 				scoreTxt.color = Color.white;
 			}
 		}
-		Debug.Log (ourSuccess + " " + allScores.Length + " " + myScore + " " + liesIn);
+		Debug.Log (ourSuccess + " " + allScores.Length + " " + myScore + " " + inTopTen);
 		// When we are not in the top ten, row 10 is overwritten with our own score, keeping the
 		// yellow set above.
-		if (!liesIn && ourSuccess) {
+		if (!inTopTen && ourSuccess) {
 			Transform thisScoreholder = scoreHolder.FindChild ("10");
 			Text posTxt = thisScoreholder.FindChild ("position").GetComponent<Text> ();
 			Text nameTxt = thisScoreholder.FindChild ("name").GetComponent<Text> ();
 			Text scoreTxt = thisScoreholder.FindChild ("score").GetComponent<Text> ();
 			posTxt.text = "Your score.";
-			nameTxt.text = returnStr(Manager.Instance.CurrentUser.Name);
+			nameTxt.text = dottedName(Manager.Instance.CurrentUser.Name);
 			scoreTxt.text = "" + myScore;
 		}
 		areScoresReady = true;
 	}
 
-	private string returnStr(string val){
+	private string dottedName(string val){
 		// Pads a name with dots to a fixed width: a 5-letter name gives the name, a space, then
 		// the dots from index 6 on. Names longer than the dots make Substring throw.
 		string returnValue = ".............................................";
