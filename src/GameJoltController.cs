@@ -15,7 +15,7 @@ public class GameJoltController : MonoBehaviour
     void Update()
     {
         // Polled every frame; becomes true once the Game Jolt manager holds a current user.
-        isSignedIn = !(GameJolt.API.Core.MonoSingleton<GameJolt.API.Manager>.Instance.CurrentUser == null);
+        isSignedIn = Manager.Instance.CurrentUser != null;
         if (isSignedIn)
         {
             Debug.Log("I'm in");

@@ -14,7 +14,7 @@ public class gameManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Updated every frame.
-        isSignedIn = !(GameJolt.API.Core.MonoSingleton<GameJolt.API.Manager>.Instance.CurrentUser == null);
+        isSignedIn = Manager.Instance.CurrentUser != null;
 	}
 
 }
