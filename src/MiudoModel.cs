@@ -183,9 +183,8 @@ public class MiudoModel : MonoBehaviour {
         // Top-left of the bed area, moved inwards by the minimum padding.
         Vector2 bedIni = new Vector2(bed.transform.position.x - bedSize.x / 2 + sleepingPaddingMin.x, bed.transform.position.y + bedSize.y /2 - sleepingPaddingMin.y);           
         Rect bedBoundaries = new Rect(bedIni.x, bedIni.y, bedSize.x - (sleepingPaddingMin.x + sleepingPaddingMax.x), bedSize.y - (sleepingPaddingMin.y + sleepingPaddingMax.y));
-        Vector2 target = new Vector2(Random.Range(bedBoundaries.x, bedBoundaries.x + bedBoundaries.size.x)
+        deathTarget = new Vector2(Random.Range(bedBoundaries.x, bedBoundaries.x + bedBoundaries.size.x)
                 , Random.Range(bedBoundaries.y , bedBoundaries.y - bedBoundaries.size.y/2));
-        deathTarget = target;
 
 
         // A home run launches straight up at homerunSpeed; it is slowed in moveToBed.
@@ -239,9 +238,8 @@ public class MiudoModel : MonoBehaviour {
         Vector2 bedSize = new Vector2(bounds.size.x, bounds.size.y);
         Vector2 bedIni = new Vector2(bed.transform.position.x - bedSize.x / 2 + sleepingPaddingMin.x, bed.transform.position.y + bedSize.y / 2 - sleepingPaddingMin.y);
         Rect bedBoundaries = new Rect(bedIni.x, bedIni.y, bedSize.x - (sleepingPaddingMin.x + sleepingPaddingMax.x), bedSize.y - (sleepingPaddingMin.y + sleepingPaddingMax.y));
-        Vector2 target = new Vector2(Random.Range(bedBoundaries.x, bedBoundaries.x + bedBoundaries.size.x)
+        deathTarget = new Vector2(Random.Range(bedBoundaries.x, bedBoundaries.x + bedBoundaries.size.x)
                 , Random.Range(bedBoundaries.y, bedBoundaries.y - bedBoundaries.size.y / 2));
-        deathTarget = target;
 
         // The direction is taken before the speed setup and then normalized.
         dirVector = deathTarget - (Vector2)myTransform.position;
